@@ -521,7 +521,17 @@ namespace FileGroupByTime
         private void GroupFinished()
         {
             MessageBox.Show("Finish,the result is adding to folder Static");
-            Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Static"));
+            string staticFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Static");
+            // Windows opens a folder through its shell; elsewhere (Mono) xdg-open hands it to the desktop.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                Process.Start(staticFolder);
+            }
+            else
+            {
+                Process.Start("xdg-open", "\"" + staticFolder + "\"");
+            }
+
             button_ChangeTime.Enabled = true;
             button_SelectFolder.Enabled = true;
             com_timeformat_select.Enabled = true;
