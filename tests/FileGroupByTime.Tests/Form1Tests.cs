@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace FileGroupByTime.Tests
+{
+    public class Form1Tests : IDisposable
+    {
+        private readonly string folder;
+        private readonly string staticFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Static");
+        private readonly RunningForm app;
+
+        public Form1Tests()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "FileGroupByTime.Tests." + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            if (Directory.Exists(staticFolder))
+            {
+                Directory.Delete(staticFolder, true);
+            }
+
+            app = new RunningForm();
+        }
+
+        public void Dispose()
+        {
+            app.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        private void AddFiles(params string[] names)
+        {
+            foreach (string name in names)
+            {
+                File.WriteAllText(Path.Combine(folder, name), name);
+            }
+        }
+
+        private string[] Names()
+        {
+            return Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+        }
+
+        private static string LocalDate(long seconds)
+        {
+            return TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(seconds).ToString("yyyyMMdd");
+        }
+
+        private void AssertControlsEnabled()
+        {
+            foreach (string name in new[] { "button_SelectFolder", "button_ChangeTime", "button_Group", "com_timeformat_select", "radioButton_All", "radioButtonYear", "radioButtonMonth", "radioButtonDay" })
+            {
+                Assert.True(app.Ui(() => app.Find<Control>(name).Enabled), name + " stays disabled");
+            }
+        }
+
+        [Fact]
+        public void Start_ShowsDefaults()
+        {
+            Assert.Equal("File Group By Time", app.Ui(() => app.Form.Text));
+            Assert.NotNull(app.Ui(() => app.Form.Icon));
+            Assert.Equal("年-月-日", app.Ui(() => app.Find<ComboBox>("com_timeformat_select").SelectedItem));
+            Assert.True(app.Ui(() => app.Find<RadioButton>("radioButton_All").Checked));
+            Assert.True(app.Ui(() => app.Find<RadioButton>("radioButtonMonth").Checked));
+            Assert.False(app.Ui(() => app.Find<TextBox>("textBox_ContrainStr").Enabled));
+            Assert.False(app.Ui(() => app.Find<Button>("button_ChangeTime").Enabled));
+            Assert.False(app.Ui(() => app.Find<Button>("button_Group").Enabled));
+        }
+
+        [Fact]
+        public void SelectPath_OkEnablesRenameAndGroup()
+        {
+            app.Click("button_SelectFolder");
+            Assert.Equal("Please select a file path", app.AcceptFolderDialog());
+            Assert.StartsWith("Please note that the selected folder path is ", app.CloseMessage());
+            Assert.True(app.Ui(() => app.Find<Button>("button_ChangeTime").Enabled));
+            Assert.True(app.Ui(() => app.Find<Button>("button_Group").Enabled));
+        }
+
+        [Fact]
+        public void Rename_ReplacesUnixTimeWithLocalDate()
+        {
+            AddFiles("IMG_1684310400_x.jpg", "VID_1684310400123.mp4", "readme.txt");
+            app.SetFolder(folder);
+
+            app.Click("button_ChangeTime");
+            Assert.Equal("Total files: 3, matched files: 2.", app.CloseMessage());
+            Assert.Equal("Rename finished!", app.CloseMessage());
+
+            string date = LocalDate(1684310400);
+            Assert.Equal(new[] { "IMG_" + date + "_x.jpg", "VID_" + date + "123.mp4", "readme.txt" }, Names());
+            Assert.Equal("Count 2 / 2", app.Ui(() => ((ToolStripStatusLabel)app.Find<StatusStrip>("statusStrip1").Items[0]).Text));
+            AssertControlsEnabled();
+        }
+
+        [Fact]
+        public void Rename_FiltersByCustominStrAndSkipsNamesWithoutTime()
+        {
+            AddFiles("IMG_1684310400_a.jpg", "DOC_1684310400_b.txt", "IMG_no_time.jpg");
+            app.SetFolder(folder);
+            app.Ui(() => app.Find<RadioButton>("radioButton_ContrainStr").Checked = true);
+            Assert.True(app.Ui(() => app.Find<TextBox>("textBox_ContrainStr").Enabled));
+            app.Ui(() => app.Find<TextBox>("textBox_ContrainStr").Text = " IMG ");
+
+            app.Click("button_ChangeTime");
+            Assert.Equal("Total files: 3, matched files: 1.", app.CloseMessage());
+            Assert.Equal("Rename finished!", app.CloseMessage());
+            Assert.Equal(new[] { "DOC_1684310400_b.txt", "IMG_" + LocalDate(1684310400) + "_a.jpg", "IMG_no_time.jpg" }, Names());
+
+            app.Ui(() => app.Find<RadioButton>("radioButton_All").Checked = true);
+            File.Delete(Path.Combine(folder, "DOC_1684310400_b.txt"));
+            string[] before = Names();
+            app.Click("button_ChangeTime");
+            Assert.Equal("Total files: 2, matched files: 0.", app.CloseMessage());
+            Assert.Equal(before, Names());
+        }
+
+        [Fact]
+        public void Group_Month_CopiesDatedFilesIntoStatic()
+        {
+            AddFiles("IMG_2023-05-17_a.jpg", "scan.2021.12.01.pdf", "note20220228.txt", "photo20220230.png", "none.txt");
+            app.SetFolder(folder);
+
+            app.Click("button_Group");
+            Assert.Equal("Total files: 5, matched files: 3.", app.CloseMessage());
+            Assert.Equal(staticFolder, app.CloseMessage());
+            Assert.Equal("Finish,the result is adding to folder Static", app.CloseMessage());
+            AssertControlsEnabled();
+
+            Assert.True(File.Exists(Path.Combine(staticFolder, "202305", "IMG_2023-05-17_a.jpg")));
+            Assert.True(File.Exists(Path.Combine(staticFolder, "202112", "scan.2021.12.01.pdf")));
+            Assert.True(File.Exists(Path.Combine(staticFolder, "202202", "note20220228.txt")));
+            Assert.Equal(3, Directory.GetFiles(staticFolder, "*", SearchOption.AllDirectories).Length);
+            Assert.Equal(5, Names().Length);
+        }
+
+        [Fact]
+        public void Group_Year_PutsOneYearInOneFolder()
+        {
+            AddFiles("a_2022-01-05.jpg", "b_20221130.jpg");
+            app.SetFolder(folder);
+            app.Ui(() => app.Find<RadioButton>("radioButtonYear").Checked = true);
+
+            app.Click("button_Group");
+            Assert.Equal("Total files: 2, matched files: 2.", app.CloseMessage());
+            Assert.Equal(staticFolder, app.CloseMessage());
+            Assert.Equal("Finish,the result is adding to folder Static", app.CloseMessage());
+
+            Assert.Equal(new[] { Path.Combine(staticFolder, "2022") }, Directory.GetDirectories(staticFolder));
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(staticFolder, "2022")).Length);
+        }
+    }
+
+    /// <summary>
+    /// Runs Form1 as Program does, on an STA thread, and answers its dialogs. Under Mono a message box
+    /// is a form in Application.OpenForms that keeps its text in msgbox_text.
+    /// </summary>
+    internal sealed class RunningForm : IDisposable
+    {
+        private readonly Thread thread;
+        private readonly List<Form> answered = new List<Form>();
+
+        public Form1 Form { get; private set; }
+
+        public RunningForm()
+        {
+            ManualResetEvent shown = new ManualResetEvent(false);
+            thread = new Thread(delegate()
+            {
+                Form = new Form1();
+                Form.Shown += delegate { shown.Set(); };
+                Application.Run(Form);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(shown.WaitOne(30000), "Form1 was not shown");
+        }
+
+        public T Ui<T>(Func<T> read)
+        {
+            return (T)Form.Invoke(read);
+        }
+
+        public T Find<T>(string name) where T : Control
+        {
+            return (T)Form.Controls.Find(name, true)[0];
+        }
+
+        public void SetFolder(string path)
+        {
+            typeof(Form1).GetField("selectFolderPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Form, path);
+            Ui(() => Find<Button>("button_ChangeTime").Enabled = Find<Button>("button_Group").Enabled = true);
+        }
+
+        public void Click(string name)
+        {
+            Form.BeginInvoke(new Action(() => Find<Button>(name).PerformClick()));
+        }
+
+        public string AcceptFolderDialog()
+        {
+            return Answer("DialogForm", dialog => dialog.Controls.OfType<Label>().Single().Text, "OK");
+        }
+
+        public string CloseMessage()
+        {
+            return Answer("MessageBoxForm", box => (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box), "OK");
+        }
+
+        private string Answer(string typeName, Func<Form, string> read, string button)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(30);
+            while (DateTime.Now < deadline)
+            {
+                string text = Ui(() =>
+                {
+                    Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName && f.Visible && !answered.Contains(f));
+                    if (open == null)
+                    {
+                        return null;
+                    }
+
+                    answered.Add(open);
+                    string shownText = read(open);
+                    open.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                    return shownText;
+                });
+                if (text != null)
+                {
+                    return text;
+                }
+
+                Thread.Sleep(100);
+            }
+
+            throw new TimeoutException("No " + typeName + " was shown");
+        }
+
+        public void Dispose()
+        {
+            Form.BeginInvoke(new Action(() =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                {
+                    open.Close();
+                }
+            }));
+            thread.Join(10000);
+        }
+    }
+}
