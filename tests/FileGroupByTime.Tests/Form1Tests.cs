@@ -19,6 +19,8 @@ namespace FileGroupByTime.Tests
         {
             folder = Path.Combine(Path.GetTempPath(), "FileGroupByTime.Tests." + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            // With no desktop set, xdg-open (which Group calls) hands Static to $BROWSER; start none.
+            Environment.SetEnvironmentVariable("BROWSER", "true");
             if (Directory.Exists(staticFolder))
             {
                 Directory.Delete(staticFolder, true);
@@ -53,10 +55,16 @@ namespace FileGroupByTime.Tests
 
         private void AssertControlsEnabled()
         {
-            foreach (string name in new[] { "button_SelectFolder", "button_ChangeTime", "button_Group", "com_timeformat_select", "radioButton_All", "radioButtonYear", "radioButtonMonth", "radioButtonDay" })
+            string[] names = { "button_SelectFolder", "button_ChangeTime", "button_Group", "com_timeformat_select", "radioButton_All", "radioButtonYear", "radioButtonMonth", "radioButtonDay" };
+            // The closed message box hands back to the code after it a moment later.
+            DateTime deadline = DateTime.Now.AddSeconds(10);
+            string disabled;
+            while ((disabled = app.Ui(() => names.FirstOrDefault(n => !app.Find<Control>(n).Enabled))) != null && DateTime.Now < deadline)
             {
-                Assert.True(app.Ui(() => app.Find<Control>(name).Enabled), name + " stays disabled");
+                Thread.Sleep(50);
             }
+
+            Assert.True(disabled == null, disabled + " stays disabled");
         }
 
         [Fact]
