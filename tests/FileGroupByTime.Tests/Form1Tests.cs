@@ -212,15 +212,15 @@ namespace FileGroupByTime.Tests
 
         public string AcceptFolderDialog()
         {
-            return Answer("DialogForm", dialog => dialog.Controls.OfType<Label>().Single().Text, "OK");
+            return Answer("DialogForm", dialog => dialog.Controls.OfType<Label>().Single().Text);
         }
 
         public string CloseMessage()
         {
-            return Answer("MessageBoxForm", box => (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box), "OK");
+            return Answer("MessageBoxForm", box => (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
         }
 
-        private string Answer(string typeName, Func<Form, string> read, string button)
+        private string Answer(string typeName, Func<Form, string> read)
         {
             DateTime deadline = DateTime.Now.AddSeconds(30);
             while (DateTime.Now < deadline)
@@ -235,7 +235,7 @@ namespace FileGroupByTime.Tests
 
                     answered.Add(open);
                     string shownText = read(open);
-                    open.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                    open.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
                     return shownText;
                 });
                 if (text != null)
