@@ -71,7 +71,7 @@ namespace FileGroupByTime
             }
         }
 
-        private void button_ChangeTime_Click(object sender, EventArgs e)
+        private async void button_ChangeTime_Click(object sender, EventArgs e)
         {
             try
             {
@@ -145,10 +145,9 @@ namespace FileGroupByTime
                 // The epoch is shifted to local time, so renamed files show local clock time
                 // rather than UTC.
                 DateTime Epoch1970 = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                // The catch below covers only the scan before this point; exceptions thrown inside
-                // the task body do not reach it, and the controls disabled above are re-enabled
-                // only by RenameFinished.
-                Task.Factory.StartNew(delegate
+                // The task is awaited, so an exception thrown inside it reaches the catch below,
+                // which shows it and re-enables the controls disabled above.
+                await Task.Factory.StartNew(delegate
                 {
                     int Index = 0;
                     while (Index < meetcond_filelist.Count)
@@ -244,7 +243,8 @@ namespace FileGroupByTime
                     timeFormat = "yyyyMMdd";
                     break;
                 case 6:
-                    timeFormat = "yyyy/MM/dd";
+                    // A file name cannot hold '/', so the slash item writes dashes.
+                    timeFormat = "yyyy-MM-dd";
                     break;
                 case 4:
                     timeFormat = "yyyy_MM_dd";
@@ -261,7 +261,7 @@ namespace FileGroupByTime
             }
         }
 
-        private void button_Group_Click(object sender, EventArgs e)
+        private async void button_Group_Click(object sender, EventArgs e)
         {
             try
             {
@@ -381,7 +381,7 @@ namespace FileGroupByTime
                     folderFomat = "yyyyMMdd";
                 }
 
-                Task.Factory.StartNew(delegate
+                await Task.Factory.StartNew(delegate
                 {
                     // Output goes under the program's own folder, not the selected folder; the
                     // path is shown once so the user knows where to look.

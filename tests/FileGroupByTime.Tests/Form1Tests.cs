@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -48,9 +49,9 @@ namespace FileGroupByTime.Tests
             return Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray();
         }
 
-        private static string LocalDate(long seconds)
+        private static string LocalDate(long seconds, string format = "yyyyMMdd")
         {
-            return TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(seconds).ToString("yyyyMMdd");
+            return TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(seconds).ToString(format);
         }
 
         private void AssertControlsEnabled()
@@ -104,6 +105,28 @@ namespace FileGroupByTime.Tests
             Assert.Equal(new[] { "IMG_" + date + "_x.jpg", "VID_" + date + "123.mp4", "readme.txt" }, Names());
             Assert.Equal("Count 2 / 2", app.Ui(() => ((ToolStripStatusLabel)app.Find<StatusStrip>("statusStrip1").Items[0]).Text));
             AssertControlsEnabled();
+
+            // "年/月/日" must give a file name, not a path into subfolders.
+            app.Ui(() => app.Find<ComboBox>("com_timeformat_select").SelectedIndex = 6);
+            Array.ForEach(Directory.GetFiles(folder), File.Delete);
+            AddFiles("DOC_1684310400.txt");
+            app.Click("button_ChangeTime");
+            Assert.Equal("Total files: 1, matched files: 1.", app.CloseMessage());
+            Assert.Equal("Rename finished!", app.CloseMessage());
+            Assert.Equal(new[] { "DOC_" + LocalDate(1684310400, "yyyy-MM-dd") + ".txt" }, Names());
+        }
+
+        [Fact]
+        public void Rename_TakenName_ShowsFailureAndEnablesControls()
+        {
+            AddFiles("A_1684310400.jpg", "A_1684310401.jpg");
+            app.SetFolder(folder);
+
+            app.Click("button_ChangeTime");
+            Assert.Equal("Total files: 2, matched files: 2.", app.CloseMessage());
+            Assert.StartsWith("Change failed, the details is ", app.CloseMessage());
+            AssertControlsEnabled();
+            Assert.Equal(2, Names().Length);
         }
 
         [Fact]
@@ -162,15 +185,32 @@ namespace FileGroupByTime.Tests
             Assert.Equal(new[] { Path.Combine(staticFolder, "2022") }, Directory.GetDirectories(staticFolder));
             Assert.Equal(2, Directory.GetFiles(Path.Combine(staticFolder, "2022")).Length);
         }
+
+        [Fact]
+        public void Group_FolderTakenByFile_ShowsFailureAndEnablesControls()
+        {
+            Directory.CreateDirectory(staticFolder);
+            File.WriteAllText(Path.Combine(staticFolder, "202305"), "");
+            AddFiles("IMG_2023-05-17_a.jpg");
+            app.SetFolder(folder);
+
+            app.Click("button_Group");
+            Assert.Equal("Total files: 1, matched files: 1.", app.CloseMessage());
+            Assert.Equal(staticFolder, app.CloseMessage());
+            Assert.StartsWith("Change failed, the details is ", app.CloseMessage());
+            AssertControlsEnabled();
+        }
     }
 
     /// <summary>
     /// Runs Form1 as Program does, on an STA thread, and answers its dialogs. Under Mono a message box
-    /// is a form in Application.OpenForms that keeps its text in msgbox_text.
+    /// is a form in Application.OpenForms that keeps its text in msgbox_text, and the synchronization
+    /// context that await resumes on posts to the first thread that used it, so every form runs on one thread.
     /// </summary>
     internal sealed class RunningForm : IDisposable
     {
-        private readonly Thread thread;
+        private static readonly BlockingCollection<Action> uiThreadWork = StartUiThread();
+        private readonly ManualResetEvent closed = new ManualResetEvent(false);
         private readonly List<Form> answered = new List<Form>();
 
         public Form1 Form { get; private set; }
@@ -178,15 +218,30 @@ namespace FileGroupByTime.Tests
         public RunningForm()
         {
             ManualResetEvent shown = new ManualResetEvent(false);
-            thread = new Thread(delegate()
+            uiThreadWork.Add(delegate()
             {
                 Form = new Form1();
                 Form.Shown += delegate { shown.Set(); };
                 Application.Run(Form);
+                closed.Set();
             });
+            Assert.True(shown.WaitOne(30000), "Form1 was not shown");
+        }
+
+        private static BlockingCollection<Action> StartUiThread()
+        {
+            BlockingCollection<Action> work = new BlockingCollection<Action>();
+            Thread thread = new Thread(delegate()
+            {
+                foreach (Action run in work.GetConsumingEnumerable())
+                {
+                    run();
+                }
+            });
+            thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Assert.True(shown.WaitOne(30000), "Form1 was not shown");
+            return work;
         }
 
         public T Ui<T>(Func<T> read)
@@ -258,7 +313,7 @@ namespace FileGroupByTime.Tests
                     open.Close();
                 }
             }));
-            thread.Join(10000);
+            closed.WaitOne(10000);
         }
     }
 }
