@@ -365,34 +365,34 @@ namespace FileGroupByTime
 
                 // Only one of the three radio buttons can be checked, so at most one assignment
                 // takes effect; the format is read here on the UI thread before the task starts.
-                string folderFomat = "";
+                string folderFormat = "";
                 if (radioButtonYear.Checked)
                 {
-                    folderFomat = "yyyy";
+                    folderFormat = "yyyy";
                 }
 
                 if (radioButtonMonth.Checked)
                 {
-                    folderFomat = "yyyyMM";
+                    folderFormat = "yyyyMM";
                 }
 
                 if (radioButtonDay.Checked)
                 {
-                    folderFomat = "yyyyMMdd";
+                    folderFormat = "yyyyMMdd";
                 }
 
                 await Task.Factory.StartNew(delegate
                 {
                     // Output goes under the program's own folder, not the selected folder; the
                     // path is shown once so the user knows where to look.
-                    string rootdict = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Static");
+                    string staticFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Static");
                     Invoke(new Action(delegate
                     {
-                        MessageBox.Show(rootdict);
+                        MessageBox.Show(staticFolder);
                     }));
-                    if (!Directory.Exists(rootdict))
+                    if (!Directory.Exists(staticFolder))
                     {
-                        Directory.CreateDirectory(rootdict);
+                        Directory.CreateDirectory(staticFolder);
                     }
 
                     List<string> folderList = new List<string>();
@@ -409,17 +409,17 @@ namespace FileGroupByTime
                     for (int j = 0; j < folderList.Count; j++)
                     {
                         string text2 = "";
-                        if (folderFomat.Equals("yyyy"))
+                        if (folderFormat.Equals("yyyy"))
                         {
                             text2 = folderList[j].Substring(0, 4);
                         }
 
-                        if (folderFomat.Equals("yyyyMM"))
+                        if (folderFormat.Equals("yyyyMM"))
                         {
                             text2 = folderList[j].Substring(0, 6);
                         }
 
-                        if (folderFomat.Equals("yyyyMMdd"))
+                        if (folderFormat.Equals("yyyyMMdd"))
                         {
                             text2 = folderList[j].Substring(0, 8);
                         }
@@ -439,17 +439,17 @@ namespace FileGroupByTime
                         string dateText = meetcond_yyyyMMddlist[Index];
                         string fileName = meetcond_filelist[Index].Name;
                         string folderName = "";
-                        if (folderFomat.Equals("yyyy"))
+                        if (folderFormat.Equals("yyyy"))
                         {
                             folderName = dateText.Substring(0, 4);
                         }
 
-                        if (folderFomat.Equals("yyyyMM"))
+                        if (folderFormat.Equals("yyyyMM"))
                         {
                             folderName = dateText.Substring(0, 6);
                         }
 
-                        if (folderFomat.Equals("yyyyMMdd"))
+                        if (folderFormat.Equals("yyyyMMdd"))
                         {
                             folderName = dateText.Substring(0, 8);
                         }
