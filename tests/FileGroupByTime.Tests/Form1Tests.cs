@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -203,13 +202,14 @@ namespace FileGroupByTime.Tests
     }
 
     /// <summary>
-    /// Runs Form1 as Program does, on an STA thread, and answers its dialogs. Under Mono a message box
-    /// is a form in Application.OpenForms that keeps its text in msgbox_text, and the synchronization
-    /// context that await resumes on posts to the first thread that used it, so every form runs on one thread.
+    /// Shows Form1 on an STA thread with a message loop, as Program does, and answers its dialogs. Under Mono
+    /// a message box is a form in Application.OpenForms that keeps its text in msgbox_text. The synchronization
+    /// context that await resumes on posts to the first thread that used it, and Application.Run(form) does not
+    /// always return after the form closes, so one loop on one thread serves every test's form.
     /// </summary>
     internal sealed class RunningForm : IDisposable
     {
-        private static readonly BlockingCollection<Action> uiThreadWork = StartUiThread();
+        private static readonly Control uiThread = StartUiThread();
         private readonly ManualResetEvent closed = new ManualResetEvent(false);
         private readonly List<Form> answered = new List<Form>();
 
@@ -218,30 +218,32 @@ namespace FileGroupByTime.Tests
         public RunningForm()
         {
             ManualResetEvent shown = new ManualResetEvent(false);
-            uiThreadWork.Add(delegate()
+            uiThread.BeginInvoke(new Action(() =>
             {
                 Form = new Form1();
                 Form.Shown += delegate { shown.Set(); };
-                Application.Run(Form);
-                closed.Set();
-            });
+                Form.FormClosed += delegate { closed.Set(); };
+                Form.Show();
+            }));
             Assert.True(shown.WaitOne(30000), "Form1 was not shown");
         }
 
-        private static BlockingCollection<Action> StartUiThread()
+        private static Control StartUiThread()
         {
-            BlockingCollection<Action> work = new BlockingCollection<Action>();
+            Control control = null;
+            ManualResetEvent ready = new ManualResetEvent(false);
             Thread thread = new Thread(delegate()
             {
-                foreach (Action run in work.GetConsumingEnumerable())
-                {
-                    run();
-                }
+                control = new Control();
+                control.CreateControl();
+                ready.Set();
+                Application.Run();
             });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            return work;
+            ready.WaitOne();
+            return control;
         }
 
         public T Ui<T>(Func<T> read)
@@ -306,7 +308,7 @@ namespace FileGroupByTime.Tests
 
         public void Dispose()
         {
-            Form.BeginInvoke(new Action(() =>
+            uiThread.BeginInvoke(new Action(() =>
             {
                 foreach (Form open in Application.OpenForms.Cast<Form>().Reverse().ToList())
                 {
