@@ -107,7 +107,7 @@ namespace FileGroupByTime
                         continue;
                     }
 
-                    string pattern = "";
+                    string pattern;
                     // With "DD" in the format only 13-digit runs count; otherwise a 10-digit run
                     // is taken, which can also be the first 10 digits of a longer run.
                     if (timeFormat.Contains("DD"))
@@ -158,26 +158,26 @@ namespace FileGroupByTime
                         string name = meetcond_filelist[Index].Name;
                         // Only the first run of digits is replaced; the prefix and suffix keep the
                         // rest of the name, extension included.
-                        string s = name.Substring(match.Index, match.Length);
+                        string digits = name.Substring(match.Index, match.Length);
                         string prefix = name.Substring(0, match.Index);
                         string suffix = name.Substring(match.Index + match.Length);
                         // The digit run has at most 13 characters, so it always fits in a long.
-                        long result = long.Parse(s);
-                        DateTime dateTime = default(DateTime);
+                        long timestamp = long.Parse(digits);
+                        DateTime dateTime;
                         if (timeFormat.Contains("DD"))
                         {
                             // A 13-digit value is read as milliseconds and a 10-digit value as
                             // seconds, e.g. 86400 seconds lands one day after the epoch.
-                            dateTime = Epoch1970.AddMilliseconds(result);
+                            dateTime = Epoch1970.AddMilliseconds(timestamp);
                         }
                         else
                         {
-                            dateTime = Epoch1970.AddSeconds(result);
+                            dateTime = Epoch1970.AddSeconds(timestamp);
                         }
 
                         string newValue = dateTime.ToString(timeFormat);
-                        string text = prefix + newValue + suffix;
-                        string newFileName = Path.Combine(meetcond_filelist[Index].DirectoryName, text);
+                        string newName = prefix + newValue + suffix;
+                        string newFileName = Path.Combine(meetcond_filelist[Index].DirectoryName, newName);
                         // The new name stays in the same directory; MoveTo fails if a file with
                         // that name already exists.
                         meetcond_filelist[Index].MoveTo(newFileName);
@@ -282,12 +282,9 @@ namespace FileGroupByTime
                 statusLabel.Text = "Start";
                 List<FileInfo> meetcond_filelist = new List<FileInfo>();
                 List<string> meetcond_yyyyMMddlist = new List<string>();
-                string pattern = "\\d{4}-\\d{2}-\\d{2}";
-                string pattern2 = "\\d{4}\\.\\d{2}\\.\\d{2}";
-                string pattern3 = "\\d{8}";
-                Regex regex = new Regex(pattern);
-                Regex regex2 = new Regex(pattern2);
-                Regex regex3 = new Regex(pattern3);
+                Regex dashedRegex = new Regex("\\d{4}-\\d{2}-\\d{2}");
+                Regex dottedRegex = new Regex("\\d{4}\\.\\d{2}\\.\\d{2}");
+                Regex digitsRegex = new Regex("\\d{8}");
                 string containStr = string.Empty;
                 if (radioButton_ContrainStr.Checked)
                 {
@@ -304,21 +301,21 @@ namespace FileGroupByTime
 
                     // All three patterns are tried on every name, but the dashed form wins, then
                     // the dotted form, then a plain run of eight digits.
-                    Match match = regex.Match(name);
-                    Match match2 = regex2.Match(name);
-                    Match match3 = regex3.Match(name);
-                    string s = "";
-                    if (match.Success)
+                    Match dashedMatch = dashedRegex.Match(name);
+                    Match dottedMatch = dottedRegex.Match(name);
+                    Match digitsMatch = digitsRegex.Match(name);
+                    string dateText;
+                    if (dashedMatch.Success)
                     {
-                        s = name.Substring(match.Index, match.Length);
+                        dateText = name.Substring(dashedMatch.Index, dashedMatch.Length);
                     }
-                    else if (match2.Success)
+                    else if (dottedMatch.Success)
                     {
-                        s = name.Substring(match2.Index, match2.Length);
+                        dateText = name.Substring(dottedMatch.Index, dottedMatch.Length);
                     }
-                    else if (match3.Success)
+                    else if (digitsMatch.Success)
                     {
-                        s = name.Substring(match3.Index, match3.Length);
+                        dateText = name.Substring(digitsMatch.Index, digitsMatch.Length);
                     }
                     else
                     {
@@ -328,14 +325,14 @@ namespace FileGroupByTime
                     // An eight-digit match is rewritten with dashes so TryParse sees the same
                     // shape as the dashed form, e.g. 12345678 becomes 1234-56-78, which TryParse
                     // rejects, so that file is skipped.
-                    if (s.Length == 8)
+                    if (dateText.Length == 8)
                     {
-                        s = s.Substring(0, 4) + "-" + s.Substring(4, 2) + "-" + s.Substring(6, 2);
+                        dateText = dateText.Substring(0, 4) + "-" + dateText.Substring(4, 2) + "-" + dateText.Substring(6, 2);
                     }
 
-                    DateTime value = default(DateTime);
+                    DateTime date;
                     // Names whose digits are not a valid date are skipped rather than reported.
-                    if (!DateTime.TryParse(s, out value))
+                    if (!DateTime.TryParse(dateText, out date))
                     {
                         continue;
                     }
@@ -343,7 +340,7 @@ namespace FileGroupByTime
                     meetcond_filelist.Add(fileInfo);
                     // The parsed date is stored as yyyyMMdd, so the folder name can later be cut
                     // from its first 4, 6 or 8 characters.
-                    meetcond_yyyyMMddlist.Add(value.ToString("yyyyMMdd"));
+                    meetcond_yyyyMMddlist.Add(date.ToString("yyyyMMdd"));
                 }
 
                 MessageBox.Show("Total files: " + files.Length + ", matched files: " + meetcond_filelist.Count + ".");
@@ -408,25 +405,25 @@ namespace FileGroupByTime
 
                     for (int j = 0; j < folderList.Count; j++)
                     {
-                        string text2 = "";
+                        string folderName = "";
                         if (folderFormat.Equals("yyyy"))
                         {
-                            text2 = folderList[j].Substring(0, 4);
+                            folderName = folderList[j].Substring(0, 4);
                         }
 
                         if (folderFormat.Equals("yyyyMM"))
                         {
-                            text2 = folderList[j].Substring(0, 6);
+                            folderName = folderList[j].Substring(0, 6);
                         }
 
                         if (folderFormat.Equals("yyyyMMdd"))
                         {
-                            text2 = folderList[j].Substring(0, 8);
+                            folderName = folderList[j].Substring(0, 8);
                         }
 
                         // Directory.Exists is checked first, though CreateDirectory would also
                         // accept an existing folder.
-                        string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Static", text2);
+                        string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Static", folderName);
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
